@@ -243,9 +243,9 @@ namespace LanraRio.Bussiness
             if ( !succ )
             {
                 msg = CommonService.PubData.ErrorMsg.E3001("OrderReturn", "接口[OrderReturn]失败:" + reqStr, "");
-                // Code -2 marks a failed local lookup, so callers can tell it apart from a service
+                // Code 02 marks a failed local lookup, so the till can tell it apart from a service
                 // error.
-                msg.code = "-2";
+                msg.code = "02";
                 return false;
             }
             req.organId = iParam.Val1;//统一交易编码

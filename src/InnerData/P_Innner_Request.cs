@@ -56,8 +56,8 @@ namespace LanraRio.InnerData
             set { outTradeNo = value;}
         }
         /// <summary>
-        /// Amount in cents; a return and voucher OrderMoney are divided by 100, but the sale totals
-        /// are sent as given.
+        /// Amount in cents; the sale and return totals are sent as given and divided by 100 in the
+        /// business layer, while a voucher's OrderMoney is divided when the request is built.
         /// </summary>
         public string TotalFee
         {

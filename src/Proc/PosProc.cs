@@ -398,7 +398,7 @@ namespace LanraRio.Proc
                 ((P_OrderReturn)req).orderNo = reqObj.OrderNo;
                 ((P_OrderReturn)req).OrderId = reqObj.RefundNo;
                 ((P_OrderReturn)req).UserId = reqObj.Telephone;
-                ((P_OrderReturn)req).Money = Double.Parse(reqObj.TotalFee)/100;
+                ((P_OrderReturn)req).Money = Double.Parse(reqObj.TotalFee);
                 ((P_OrderReturn)req).Num = Int32.Parse(reqObj.Num);
             }
             if (reqObj.TradeType.Equals(CommonData.INTERFACE_PROCESSVOUCHER))//券核销
