@@ -30,7 +30,8 @@ namespace LanraRio.Tests
             new MemberServer(Path.Combine(dir, "members.json")).Start(port);
             Url = "http://127.0.0.1:" + port + "/";
 
-            string db = Path.Combine(Path.GetTempPath(), "lanrario-" + Guid.NewGuid().ToString("N") + ".db");
+            string db = Path.Combine(dir, "test.db");
+            File.Delete(db);
             Environment.SetEnvironmentVariable("POS_DB", "Data Source=" + db);
             DbHelper.InsertOrUpdateSqlWithTran(File.ReadAllText(Path.Combine(dir, "schema.sql")), new { });
             DbHelper.InsertOrUpdateSqlWithTran("insert into POS_INTERFACE(ID,NAME,APPKEY,APPSECRET,URL,VAL1,VAL2) values (1,'CRM','till-app','till-secret',:URL,'ORG001','P01')", new { URL = Url });
