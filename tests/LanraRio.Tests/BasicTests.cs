@@ -25,10 +25,11 @@ namespace LanraRio.Tests
         [Fact]
         public void GetInterfaceParam_ReadsRowOrSaysUndefined()
         {
+            string url = TestEnv.Url; // 先建好测试库
             InterfaceParam res;
             string msg;
             Assert.True(PosDBProc.GetInterfaceParam("1", out res, out msg));
-            Assert.Equal(TestEnv.Url, res.Url);
+            Assert.Equal(url, res.Url);
             Assert.Equal("till-app", res.Appkey);
             Assert.Equal("till-secret", res.Appsecret);
             Assert.Equal("ORG001", res.Val1);
