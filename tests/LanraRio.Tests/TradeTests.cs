@@ -34,6 +34,15 @@ namespace LanraRio.Tests
             return resp;
         }
 
+        private static R_Innner_Resp Refused(P_Innner_Request req, string returnCode)
+        {
+            R_Innner_Resp resp;
+            MsgInfo msg;
+            Assert.False(TestEnv.Call(req, out resp, out msg));
+            Assert.Equal(returnCode, resp.ReturnCode);
+            return resp;
+        }
+
         private static double Score(string telephone)
         {
             return (double)((JArray)Ok(GetMem("SCORE-" + Guid.NewGuid().ToString("N"), telephone)).Data)[0]["score"];
@@ -58,9 +67,7 @@ namespace LanraRio.Tests
             Assert.Equal("金卡会员", row["GRADE"]);
             Assert.Equal(0L, row["CLLX"]);
 
-            MsgInfo msg;
-            Assert.False(TestEnv.Call(GetMem("M-2", "13900000000"), out resp, out msg));
-            Assert.Equal("01", resp.ReturnCode);
+            Refused(GetMem("M-2", "13900000000"), "01");
         }
 
         [Fact]
@@ -104,10 +111,7 @@ namespace LanraRio.Tests
         [Fact]
         public void OrderReturn_WithoutMemberRecordAnswers02()
         {
-            R_Innner_Resp resp;
-            MsgInfo msg;
-            Assert.False(TestEnv.Call(Return("R-3", "NO-SUCH"), out resp, out msg));
-            Assert.Equal("02", resp.ReturnCode);
+            Refused(Return("R-3", "NO-SUCH"), "02");
         }
 
         [Fact]
@@ -123,11 +127,7 @@ namespace LanraRio.Tests
             Assert.Equal("CP0001", dt.Rows[0]["PARAM1"]);
             Assert.Equal("1", dt.Rows[0]["PARAM2"]);
 
-            R_Innner_Resp resp;
-            MsgInfo msg;
-            Assert.False(TestEnv.Call(req, out resp, out msg));
-            Assert.Equal("01", resp.ReturnCode);
-            Assert.Contains("优惠券已核销", resp.ReturnMsg);
+            Assert.Contains("优惠券已核销", Refused(req, "01").ReturnMsg);
         }
 
         [Fact]
