@@ -75,11 +75,10 @@ namespace LanraRio.Bussiness
             bool succ = false;
 
             InterfaceParam iParam = null;
-            // On failure msg stays null here, unlike the other calls, so callers must not read
-            // msg.code without a null check.
             succ = PosDBProc.GetInterfaceParam(req.interfaceId, out iParam, out reqStr);
             if (!succ)
             {
+                msg = CommonService.PubData.ErrorMsg.E2002("接口[GetMemInfo]失败:" + reqStr);
                 return succ;
             }
             // Token is written straight into req so the serialized body carries it.

@@ -165,11 +165,11 @@ namespace LanraRio.DBProc
                 int iNoSave = 0;
                 object cmdParms = new object();
                 sqlBuilder.Length = 0;
-                // Skips the insert when a line with status 1 already exists for this order whose
-                // SHDDH equals the value held in outTradeNo, so repeating the call adds no second
-                // line.
-                sqlBuilder.Append("select Count(*) SL from ORDER_PAYMENT_DETAIL where ORDERNO =:ORDERNO AND SHDDH=:SHDDH AND STATUS=:STATUS");
-                cmdParms = new { ORDERNO = pPay.Orderno, SHDDH = rPay.outTradeNo, STATUS=1 };
+                // Skips the insert when a line with status 1 already exists for this order with the
+                // same SHDDH (transactionId) and PARAM1, so repeating the call adds no second line,
+                // while another coupon on the same order still gets its own line.
+                sqlBuilder.Append("select Count(*) SL from ORDER_PAYMENT_DETAIL where ORDERNO =:ORDERNO AND SHDDH=:SHDDH AND PARAM1=:PARAM1 AND STATUS=:STATUS");
+                cmdParms = new { ORDERNO = pPay.Orderno, SHDDH = rPay.transactionId, PARAM1 = rPay.param1, STATUS=1 };
                 DataTable dtPay = DbHelper.SelectAll(sqlBuilder.ToString(), cmdParms);
                 if (dtPay != null && dtPay.Rows.Count > 0)
                 {

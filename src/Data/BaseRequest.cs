@@ -62,11 +62,11 @@ namespace LanraRio.Data
     /// </summary>
     public class R_GetToken
     {
-        private string msg;
+        public string msg;
 
-        private string code;
+        public string code;
 
-        private string token;
+        public string token;
     }
     #endregion
 

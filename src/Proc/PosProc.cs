@@ -156,14 +156,14 @@ namespace LanraRio.Proc
 
             //组装请求入参#############################
             object reqObj = null;
-            MakeRequest(innerReqObj, out reqObj, out msgInfo);
-            AddSaleRecord = (P_AddSaleRecord)reqObj;
             //组装请求入参#############################
 
             #region "原生业务上送"
 
             try
             {
+                MakeRequest(innerReqObj, out reqObj, out msgInfo);
+                AddSaleRecord = (P_AddSaleRecord)reqObj;
                 AddSaleRecord = JsonHelper.FromJson<P_AddSaleRecord>(JsonHelper.ToJson(reqObj));
             }
             catch (Exception ex)
@@ -220,14 +220,14 @@ namespace LanraRio.Proc
 
             //组装请求入参#############################
             object reqObj = null;
-            MakeRequest(innerReqObj, out reqObj, out msgInfo);
-            orderReturn = (P_OrderReturn)reqObj;
             //组装请求入参#############################
 
             #region "原生业务上送"
 
             try
             {
+                MakeRequest(innerReqObj, out reqObj, out msgInfo);
+                orderReturn = (P_OrderReturn)reqObj;
                 orderReturn = JsonHelper.FromJson<P_OrderReturn>(JsonHelper.ToJson(reqObj));
             }
             catch (Exception ex)
@@ -289,14 +289,14 @@ namespace LanraRio.Proc
 
             //组装请求入参#############################
             object reqObj = null;
-            MakeRequest(innerReqObj, out reqObj, out msgInfo);
-            processVoucher = (P_ProcessVoucher)reqObj;
             //组装请求入参#############################
 
             #region "原生业务上送"
 
             try
             {
+                MakeRequest(innerReqObj, out reqObj, out msgInfo);
+                processVoucher = (P_ProcessVoucher)reqObj;
                 processVoucher = JsonHelper.FromJson<P_ProcessVoucher>(JsonHelper.ToJson(reqObj));
             }
             catch (Exception ex)

@@ -4,6 +4,7 @@ using CommonService.PubData;
 using CommonService.Utils.Db;
 using LanraRio.Bussiness;
 using LanraRio.Data;
+using LanraRio.DBProc;
 using LanraRio.InnerData;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -53,6 +54,11 @@ namespace LanraRio.Tests
             DataTable dt = DbHelper.SelectAll("select * from ORDER_THIRDCRM where ORDERNO = :ORDERNO", new { ORDERNO = orderNo });
             Assert.Equal(1, dt.Rows.Count);
             return dt.Rows[0];
+        }
+
+        private static DataTable PayLines(string orderNo)
+        {
+            return DbHelper.SelectAll("select * from ORDER_PAYMENT_DETAIL where ORDERNO = :ORDERNO", new { ORDERNO = orderNo });
         }
 
         [Fact]
@@ -119,7 +125,7 @@ namespace LanraRio.Tests
         {
             P_Innner_Request req = new P_Innner_Request { TradeType = "PROCESSVOUCHER", OrderNo = "V-1", CouponCode = "CP0001", ShopId = "8", OrderMoney = "5000", Skfs = "other" };
             Ok(req);
-            DataTable dt = DbHelper.SelectAll("select * from ORDER_PAYMENT_DETAIL where ORDERNO = :ORDERNO", new { ORDERNO = "V-1" });
+            DataTable dt = PayLines("V-1");
             Assert.Equal(1, dt.Rows.Count);
             Assert.Equal(1L, dt.Rows[0]["INX"]);
             Assert.Equal("other", dt.Rows[0]["SKFS"]);
@@ -128,6 +134,15 @@ namespace LanraRio.Tests
             Assert.Equal("1", dt.Rows[0]["PARAM2"]);
 
             Assert.Contains("优惠券已核销", Refused(req, "01").ReturnMsg);
+
+            // 同一单的第二张券另起一行，同一笔销售重复保存只留一行
+            Ok(new P_Innner_Request { TradeType = "PROCESSVOUCHER", OrderNo = "V-1", CouponCode = "CP0002", ShopId = "8", OrderMoney = "5000", Skfs = "other" });
+            Assert.Equal(2, PayLines("V-1").Rows.Count);
+            MsgInfo msg;
+            object sale = new { orderId = "O-9", orderPayNo = "PAY-9" };
+            Assert.True(PosDBProc.SavePaymentDetail("ADDSALERECORD", "V-2", "1001", "other", sale, out msg));
+            Assert.True(PosDBProc.SavePaymentDetail("ADDSALERECORD", "V-2", "1001", "other", sale, out msg));
+            Assert.Equal(1, PayLines("V-2").Rows.Count);
         }
 
         [Fact]
