@@ -136,7 +136,8 @@ namespace LanraRio.Tests
             Assert.Contains("优惠券已核销", Refused(req, "01").ReturnMsg);
 
             // 同一单的第二张券另起一行，同一笔销售重复保存只留一行
-            Ok(new P_Innner_Request { TradeType = "PROCESSVOUCHER", OrderNo = "V-1", CouponCode = "CP0002", ShopId = "8", OrderMoney = "5000", Skfs = "other" });
+            req.CouponCode = "CP0002";
+            Ok(req);
             Assert.Equal(2, PayLines("V-1").Rows.Count);
             MsgInfo msg;
             object sale = new { orderId = "O-9", orderPayNo = "PAY-9" };
