@@ -84,14 +84,12 @@ namespace LanraRio.Proc
         {
             resObj = null;
             msgInfo = null;
-            P_MemInfo memInfo = new P_MemInfo();
+            P_MemInfo memInfo = null;
 
             //组装请求入参#############################
             object reqObj = null;
-            // The result of MakeRequest is ignored; the cast below relies on the trade type having
-            // already picked P_MemInfo.
+            // The result of MakeRequest is ignored; the trade type has already picked P_MemInfo.
             MakeRequest(innerReqObj, out reqObj, out msgInfo);
-            memInfo = (P_MemInfo)reqObj;
             //组装请求入参#############################
 
             #region "原生业务上送"
@@ -109,7 +107,7 @@ namespace LanraRio.Proc
             }
 
             bool returnValue = false;
-            BaseResponse respObj = new BaseResponse();
+            BaseResponse respObj = null;
 
             returnValue = PosBussiness.GetMemInfo(memInfo, out respObj, out msgInfo);
             R_Innner_Resp _Innner_Resp = new R_Innner_Resp();
@@ -152,7 +150,7 @@ namespace LanraRio.Proc
         {
             resObj = null;
             msgInfo = null;
-            P_AddSaleRecord AddSaleRecord = new P_AddSaleRecord();
+            P_AddSaleRecord addSaleRecord = null;
 
             //组装请求入参#############################
             object reqObj = null;
@@ -163,8 +161,7 @@ namespace LanraRio.Proc
             try
             {
                 MakeRequest(innerReqObj, out reqObj, out msgInfo);
-                AddSaleRecord = (P_AddSaleRecord)reqObj;
-                AddSaleRecord = JsonHelper.FromJson<P_AddSaleRecord>(JsonHelper.ToJson(reqObj));
+                addSaleRecord = JsonHelper.FromJson<P_AddSaleRecord>(JsonHelper.ToJson(reqObj));
             }
             catch (Exception ex)
             {
@@ -173,21 +170,21 @@ namespace LanraRio.Proc
             }
 
             bool returnValue = false;
-            BaseResponse respObj = new BaseResponse();
+            BaseResponse respObj = null;
 
-            returnValue = PosBussiness.AddSaleRecord(AddSaleRecord, out respObj, out msgInfo);
+            returnValue = PosBussiness.AddSaleRecord(addSaleRecord, out respObj, out msgInfo);
             R_Innner_Resp _Innner_Resp = new R_Innner_Resp();
             if (returnValue)
             {
                 _Innner_Resp.ReturnCode = "00";
-                _Innner_Resp.ReturnMsg = "会员：[" + AddSaleRecord.UserId + "]积分增加成功";
+                _Innner_Resp.ReturnMsg = "会员：[" + addSaleRecord.UserId + "]积分增加成功";
                 _Innner_Resp.Data = respObj.data;
 
                 //####################
                 //业务逻辑处理成功保存ORDER_THIRDCRM
                 try
                 {   //入参信息，明细信息
-                    PosDBProc.SaveORDER_THIRDCRM(innerReqObj.TradeType, AddSaleRecord.orderNo, AddSaleRecord.UserId, respObj.data, out msgInfo);
+                    PosDBProc.SaveORDER_THIRDCRM(innerReqObj.TradeType, addSaleRecord.orderNo, addSaleRecord.UserId, respObj.data, out msgInfo);
                 }
                 catch (Exception ex)
                 {
@@ -216,7 +213,7 @@ namespace LanraRio.Proc
         {
             resObj = null;
             msgInfo = null;
-            P_OrderReturn orderReturn = new P_OrderReturn();
+            P_OrderReturn orderReturn = null;
 
             //组装请求入参#############################
             object reqObj = null;
@@ -227,7 +224,6 @@ namespace LanraRio.Proc
             try
             {
                 MakeRequest(innerReqObj, out reqObj, out msgInfo);
-                orderReturn = (P_OrderReturn)reqObj;
                 orderReturn = JsonHelper.FromJson<P_OrderReturn>(JsonHelper.ToJson(reqObj));
             }
             catch (Exception ex)
@@ -237,7 +233,7 @@ namespace LanraRio.Proc
             }
 
             bool returnValue = false;
-            BaseResponse respObj = new BaseResponse();
+            BaseResponse respObj = null;
 
 
             returnValue = PosBussiness.OrderReturn(orderReturn, out respObj, out msgInfo);
@@ -285,7 +281,7 @@ namespace LanraRio.Proc
         {
             resObj = null;
             msgInfo = null;
-            P_ProcessVoucher processVoucher = new P_ProcessVoucher();
+            P_ProcessVoucher processVoucher = null;
 
             //组装请求入参#############################
             object reqObj = null;
@@ -296,7 +292,6 @@ namespace LanraRio.Proc
             try
             {
                 MakeRequest(innerReqObj, out reqObj, out msgInfo);
-                processVoucher = (P_ProcessVoucher)reqObj;
                 processVoucher = JsonHelper.FromJson<P_ProcessVoucher>(JsonHelper.ToJson(reqObj));
             }
             catch (Exception ex)
@@ -306,7 +301,7 @@ namespace LanraRio.Proc
             }
 
             bool returnValue = false;
-            BaseResponse respObj = new BaseResponse();
+            BaseResponse respObj = null;
 
 
             returnValue = PosBussiness.ProcessVoucher(processVoucher, out respObj, out msgInfo);
@@ -380,14 +375,10 @@ namespace LanraRio.Proc
                 List<goodsInfo> goodsInfoCom = new List<goodsInfo>();
                 foreach (var item in conGoodsInfo)
                 {
-                    goodsInfo gooinfo = new goodsInfo();
-                    // This reuses the parsed item rather than the new object, so its price and
-                    // total are changed in place.
-                    gooinfo = item;
                     // A line price of 399 cents becomes 3.99.
-                    gooinfo.price = item.price / 100d;
-                    gooinfo.total=item.total/100d;
-                    goodsInfoCom.Add(gooinfo);
+                    item.price = item.price / 100d;
+                    item.total=item.total/100d;
+                    goodsInfoCom.Add(item);
                 }
                 ((P_AddSaleRecord)req).GoodData = goodsInfoCom;
             }
