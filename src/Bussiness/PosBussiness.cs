@@ -34,7 +34,6 @@ namespace LanraRio.Bussiness
             string resStr = string.Empty;
             if (NetUtils.PostTrans_Json(req.Url+"auth/getToken", reqStr, ref resStr))
             {
-                R_GetToken res = new R_GetToken();
                 JObject jo = JObject.Parse(resStr);
                 // Success here is a code of "200" in the body; the other endpoints check result
                 // equal to "ok" instead.
@@ -269,13 +268,11 @@ namespace LanraRio.Bussiness
                     // R_OrderReturn, and the card details are then added to it.
                     string sData = JsonHelper.ToJson(res.data);
                     CommonService.LogHelper.Info(sData, "");
-                    R_OrderReturn rData = new R_OrderReturn();
-                    rData = JsonHelper.FromJson<R_OrderReturn>(sData);
+                    R_OrderReturn rData = JsonHelper.FromJson<R_OrderReturn>(sData);
                     rData.cardNo = cardNo;
                     CommonService.LogHelper.Info("卡号:" + rData.cardNo, "");
                     rData.nameAndGrade = nameAndGrade;
                     rData.telephone = telephone;
-                    res.data = new R_OrderReturn();
                     // The round trip through JSON leaves res.data holding a separate copy, with no
                     // link to rData.
                     res.data = JsonHelper.FromJson<R_OrderReturn>(JsonHelper.ToJson(rData));

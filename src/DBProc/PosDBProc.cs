@@ -37,11 +37,9 @@ namespace LanraRio.DBProc
             StringBuilder sqlBuilder = new StringBuilder();
             try
             {
-                object obj = new object();
-
                 sqlBuilder.Append("select ID,NAME,APPKEY,APPSECRET,URL,VAL1,VAL2,VAL3,VAL4 from POS_INTERFACE WHERE ID= :ID ");
 
-                obj = new {ID= intId };
+                object obj = new {ID= intId };
 
                 DataTable dt = DbHelper.SelectAll(sqlBuilder.ToString(), obj);
                 // Only the first matching row is read; a missing row is reported as undefined
@@ -49,9 +47,8 @@ namespace LanraRio.DBProc
                 if (dt != null && dt.Rows.Count > 0)
                 {
                     res = new InterfaceParam();
-                    // Reuses the id the caller passed, so the settings carry the same value that
-                    // selected the row.
-                    res.Id = int.Parse(id);
+                    // The settings carry the same id that selected the row.
+                    res.Id = intId;
                     res.Name = DbUtils.GetString(dt.Rows[0]["NAME"]);
                     res.Url = DbUtils.GetString(dt.Rows[0]["URL"]);
                     res.Appkey = DbUtils.GetString(dt.Rows[0]["APPKEY"]);
@@ -107,10 +104,9 @@ namespace LanraRio.DBProc
             if (tradeType.Equals("ADDSALERECORD"))
             {
                 tradeType = "SALE";
-                AddSaleRecordInfo res = new AddSaleRecordInfo();
                 // Round-tripping through JSON turns the loosely typed response into the expected
                 // shape; fields missing from it stay null.
-                res = JsonHelper.FromJson<AddSaleRecordInfo>(JsonHelper.ToJson(dataSave));
+                AddSaleRecordInfo res = JsonHelper.FromJson<AddSaleRecordInfo>(JsonHelper.ToJson(dataSave));
                 rPay.transactionId = res.orderId;
                 rPay.outTradeNo = res.orderPayNo;
                 rPay.param1 = userId;
@@ -118,8 +114,7 @@ namespace LanraRio.DBProc
             else if (tradeType.Equals("ORDERRETURN"))
             {
                 tradeType = "REFUND";
-                OrderReturnInfo res = new OrderReturnInfo();
-                res = JsonHelper.FromJson<OrderReturnInfo>(JsonHelper.ToJson(dataSave));
+                OrderReturnInfo res = JsonHelper.FromJson<OrderReturnInfo>(JsonHelper.ToJson(dataSave));
                 rPay.transactionId = res.returnOrderId;
                 // A refund has no payment number of its own, so the store order number fills that
                 // column.
@@ -129,8 +124,7 @@ namespace LanraRio.DBProc
             else if (tradeType.Equals("PROCESSVOUCHER"))
             {
                 tradeType = "QUERY";
-                ProcessVoucherInfo res = new ProcessVoucherInfo();
-                res = JsonHelper.FromJson<ProcessVoucherInfo>(JsonHelper.ToJson(dataSave));
+                ProcessVoucherInfo res = JsonHelper.FromJson<ProcessVoucherInfo>(JsonHelper.ToJson(dataSave));
                 // A coupon redemption has no outside order, so both order columns get the same
                 // fixed value.
                 rPay.transactionId = "0000000000";
@@ -163,13 +157,12 @@ namespace LanraRio.DBProc
             try
             {
                 int iNoSave = 0;
-                object cmdParms = new object();
                 sqlBuilder.Length = 0;
                 // Skips the insert when a line with status 1 already exists for this order with the
                 // same SHDDH (transactionId) and PARAM1, so repeating the call adds no second line,
                 // while another coupon on the same order still gets its own line.
                 sqlBuilder.Append("select Count(*) SL from ORDER_PAYMENT_DETAIL where ORDERNO =:ORDERNO AND SHDDH=:SHDDH AND PARAM1=:PARAM1 AND STATUS=:STATUS");
-                cmdParms = new { ORDERNO = pPay.Orderno, SHDDH = rPay.transactionId, PARAM1 = rPay.param1, STATUS=1 };
+                object cmdParms = new { ORDERNO = pPay.Orderno, SHDDH = rPay.transactionId, PARAM1 = rPay.param1, STATUS=1 };
                 DataTable dtPay = DbHelper.SelectAll(sqlBuilder.ToString(), cmdParms);
                 if (dtPay != null && dtPay.Rows.Count > 0)
                 {
@@ -247,12 +240,11 @@ namespace LanraRio.DBProc
             try
             {
                 int iNoSave = 0;
-                object cmdParms = new object();
                 sqlBuilder.Length = 0;
                 // Only rows still at CLLX 0 count, so a row already moved to 1 or 2 does not block
                 // another insert.
                 sqlBuilder.Append("select Count(*) SL from ORDER_THIRDCRM where ORDERNO =:ORDERNO AND CLLX=0");
-                cmdParms = new { ORDERNO = orderNo };
+                object cmdParms = new { ORDERNO = orderNo };
                 DataTable dtPay = DbHelper.SelectAll(sqlBuilder.ToString(), cmdParms);
                 if (dtPay != null && dtPay.Rows.Count > 0)
                 {
@@ -269,8 +261,7 @@ namespace LanraRio.DBProc
                         // must match both order and member id.
                         sqlBuilder.Append("UPDATE ORDER_THIRDCRM  SET WBDDH = :WBDDH,CLLX = 1 WHERE  ORDERNO = :ORDERNO AND HYID = :HYID");
 
-                        AddSaleRecordInfo res = new AddSaleRecordInfo();
-                        res = JsonHelper.FromJson<AddSaleRecordInfo>(JsonHelper.ToJson(dataSave));
+                        AddSaleRecordInfo res = JsonHelper.FromJson<AddSaleRecordInfo>(JsonHelper.ToJson(dataSave));
                         cmdParms = new { WBDDH = res.orderId, ORDERNO = orderNo,HYID=userId };
                         int iRet = CommonService.Utils.Db.DbHelper.InsertOrUpdateSqlWithTran(sqlBuilder.ToString(), cmdParms);
                         // Exactly one row must change; a member id that does not match the stored
@@ -298,20 +289,17 @@ namespace LanraRio.DBProc
                     //获取会员信息
                     if (tradeType.Equals("GETMEM"))
                     {
-                        List<MemInfo> res = new List<MemInfo>();
-                        res = JsonHelper.FromJson<List<MemInfo>>(JsonHelper.ToJson(dataSave));
-                        MemInfo memInfo = new MemInfo();
+                        List<MemInfo> res = JsonHelper.FromJson<List<MemInfo>>(JsonHelper.ToJson(dataSave));
                         // Only the first member returned is stored; an empty list throws here and
                         // the catch returns false.
-                        memInfo = res[0];
+                        MemInfo memInfo = res[0];
                         // A lookup starts with an empty outside order id and zero points at status
                         // 0.
                         cmdParms = new { ORDERNO = orderNo, WBDDH = "", HYID = memInfo.memberId, HYKNO = memInfo.cardNo, LJJF = 0, CLLX = 0 ,TELEPHONE=memInfo.telephone,GRADE=memInfo.nameAndGrade};
                     }
                     else if (tradeType.Equals("ORDERRETURN"))
                     {
-                        R_OrderReturn res = new R_OrderReturn();
-                        res = JsonHelper.FromJson<R_OrderReturn>(JsonHelper.ToJson(dataSave));
+                        R_OrderReturn res = JsonHelper.FromJson<R_OrderReturn>(JsonHelper.ToJson(dataSave));
                         // A refund row is written straight at status 2, with the return number as
                         // its outside order.
                         cmdParms = new { ORDERNO = orderNo, WBDDH = res.returnOrderId, HYID = userId, HYKNO = res.cardNo, LJJF = 0, CLLX = 2, TELEPHONE = res.telephone, GRADE = res.nameAndGrade };
@@ -361,10 +349,9 @@ namespace LanraRio.DBProc
             StringBuilder sqlBuilder = new StringBuilder();
             try
             {
-                object obj = new object();
                 sqlBuilder.Append("SELECT HYKNO,TELEPHONE,GRADE,HYID FROM ORDER_THIRDCRM WHERE ORDERNO = :ORDERNO ");
 
-                obj = new { ORDERNO = oldOrderNo };
+                object obj = new { ORDERNO = oldOrderNo };
                 dt = DbHelper.SelectAll(sqlBuilder.ToString(), obj);
                 // The order's own row is tried first, then SKTORDER_THIRDCRM; only the first row
                 // of either is read.
