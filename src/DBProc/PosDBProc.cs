@@ -6,6 +6,7 @@ using CommonService;
 using CommonService.PubData;
 using CommonService.Utils.Db;
 using LanraRio.Data;
+using LanraRio.InnerData;
 using CommonService.Utils.Common;
 
 namespace LanraRio.DBProc
@@ -101,9 +102,9 @@ namespace LanraRio.DBProc
 
             // The trade type from the membership call is mapped to the code stored in the payment
             // line; any other type saves nothing and counts as success.
-            if (tradeType.Equals("ADDSALERECORD"))
+            if (tradeType.Equals(CommonData.INTERFACE_ADDSALERECORD))
             {
-                tradeType = "SALE";
+                tradeType = CommonData.TRADETYPE_SALE;
                 // Round-tripping through JSON turns the loosely typed response into the expected
                 // shape; fields missing from it stay null.
                 AddSaleRecordInfo res = JsonHelper.FromJson<AddSaleRecordInfo>(JsonHelper.ToJson(dataSave));
@@ -111,9 +112,9 @@ namespace LanraRio.DBProc
                 rPay.outTradeNo = res.orderPayNo;
                 rPay.param1 = userId;
             }
-            else if (tradeType.Equals("ORDERRETURN"))
+            else if (tradeType.Equals(CommonData.INTERFACE_ORDERRETURN))
             {
-                tradeType = "REFUND";
+                tradeType = CommonData.TRADETYPE_REFUND;
                 OrderReturnInfo res = JsonHelper.FromJson<OrderReturnInfo>(JsonHelper.ToJson(dataSave));
                 rPay.transactionId = res.returnOrderId;
                 // A refund has no payment number of its own, so the store order number fills that
@@ -121,7 +122,7 @@ namespace LanraRio.DBProc
                 rPay.outTradeNo = orderNo;
                 rPay.param1 = userId;
             }
-            else if (tradeType.Equals("PROCESSVOUCHER"))
+            else if (tradeType.Equals(CommonData.INTERFACE_PROCESSVOUCHER))
             {
                 tradeType = "QUERY";
                 ProcessVoucherInfo res = JsonHelper.FromJson<ProcessVoucherInfo>(JsonHelper.ToJson(dataSave));
@@ -254,7 +255,7 @@ namespace LanraRio.DBProc
                 {
                     // With an open row, only a recorded sale changes it; every other trade type
                     // leaves it and reports success.
-                    if (tradeType.Equals("ADDSALERECORD"))
+                    if (tradeType.Equals(CommonData.INTERFACE_ADDSALERECORD))
                     {
                         sqlBuilder.Length = 0;
                         // The sale's outside order id is stored and the row is marked 1; the row
@@ -287,7 +288,7 @@ namespace LanraRio.DBProc
                     sqlBuilder.Append("insert into ORDER_THIRDCRM(ORDERNO,WBDDH,HYID,HYKNO,LJJF,CLLX,TELEPHONE,GRADE)");
                     sqlBuilder.Append("values (:ORDERNO,:WBDDH,:HYID,:HYKNO,:LJJF,:CLLX,:TELEPHONE,:GRADE)");
                     //获取会员信息
-                    if (tradeType.Equals("GETMEM"))
+                    if (tradeType.Equals(CommonData.INTERFACE_GETMEM))
                     {
                         List<MemInfo> res = JsonHelper.FromJson<List<MemInfo>>(JsonHelper.ToJson(dataSave));
                         // Only the first member returned is stored; an empty list throws here and
@@ -297,7 +298,7 @@ namespace LanraRio.DBProc
                         // 0.
                         cmdParms = new { ORDERNO = orderNo, WBDDH = "", HYID = memInfo.memberId, HYKNO = memInfo.cardNo, LJJF = 0, CLLX = 0 ,TELEPHONE=memInfo.telephone,GRADE=memInfo.nameAndGrade};
                     }
-                    else if (tradeType.Equals("ORDERRETURN"))
+                    else if (tradeType.Equals(CommonData.INTERFACE_ORDERRETURN))
                     {
                         R_OrderReturn res = JsonHelper.FromJson<R_OrderReturn>(JsonHelper.ToJson(dataSave));
                         // A refund row is written straight at status 2, with the return number as
